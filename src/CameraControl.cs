@@ -211,7 +211,7 @@ public class CameraControl : MonoBehaviour
         enmnyPoweradd++;
         if (enmyxuanzhong == 99999)
         {
-            enmyxuanzhong = UnityEngine.Random.Range(1, NPCAR.Split('-').Length);
+            enmyxuanzhong = UnityEngine.Random.Range(0, NPCAR.Split('-').Length);
             Debug.Log("敌人的随机怪物是空的，所以指定一个怪物的位置" + enmyxuanzhong + "总长度" + NPCAR.Split('-').Length +
                       "怪物资料" + NPCAR.Split('-')[enmyxuanzhong]);
         }

@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class CardMoveInGroup : MonoBehaviour {
+public class CardMoveInGroup : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
+    public GameObject sKillParent;
 
     // Use this for initialization
     void Start () {
@@ -20,5 +21,15 @@ public class CardMoveInGroup : MonoBehaviour {
     public void OnPointerUp(PointerEventData eventData)
     {
         Debug.Log("抬起" + gameObject.name);
+        if (transform.parent.parent == sKillParent.transform) return;
+        foreach (Transform slot in sKillParent.transform)
+        {
+            if (slot.childCount == 0)
+            {
+                transform.parent = slot;
+                slot.name = gameObject.name;
+                break;
+            }
+        }
     }
 }

@@ -128,7 +128,7 @@ public class GetMonster : MonoBehaviour
 			MonsterPicImage.gameObject.GetComponent<Image>().sprite = Resources.Load ("MyTexture/" + m_info.Split(',')[0], typeof(Sprite)) as Sprite;
 			if(m_info.Split(',')[4] != "999" && m_info.Split(',')[4] != "5"){
 				GameObject monster2 = Instantiate(Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject) as GameObject;
-				MonsterPicImage.transform.Find("costcost").GetComponent<Text>().text = m_info.Split(',')[1];
+				MonsterPicImage.transform.Find("Cost").GetComponent<Text>().text = m_info.Split(',')[1];
 				MonsterPicImage.transform.Find("Power").GetComponent<Text>().text = m_info.Split(',')[2];
 				MonsterPicImage.transform.Find("Life").GetComponent<Text>().text = m_info.Split(',')[3];
 				GameObject nomal_monster_obj_temp = Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject;

@@ -121,7 +121,7 @@ public class MyHeroScript : MonoBehaviour {
             TurnButtonUIUp.GetComponent<Button>().interactable = false;
         }
         //判断ui右边增加后，pagenumn*8>数量，则下一页变灰
-        if (pagenum * 8 < AllCardNew.Split('-').Length) {
+        if (pagenum * 8 < AllCardNew.Split('-').Length - 1) {
             TurnButtonUIDown.GetComponent<Button>().interactable = true;
         } else {
             TurnButtonUIDown.GetComponent<Button>().interactable = false;
@@ -132,7 +132,7 @@ public class MyHeroScript : MonoBehaviour {
 
     public void pressNextUIPage() {
         buttonSound.Play();
-        if (pagenum * 8 < AllCardNew.Split('-').Length) {
+        if (pagenum * 8 < AllCardNew.Split('-').Length - 1) {
             pagenum = pagenum + 1;
         };
         TurnMonsterUIButton();
@@ -192,8 +192,8 @@ public class MyHeroScript : MonoBehaviour {
             GameObject childObj = GameObject.Find("MonsterUIButton").transform.GetChild(i).gameObject;
             Destroy(childObj);
         };
-        if (pagenum * 8 > AllCardNew.Split('-').Length) {
-            SurplusNum = AllCardNew.Split('-').Length;
+        if (pagenum * 8 > AllCardNew.Split('-').Length - 1) {
+            SurplusNum = AllCardNew.Split('-').Length - 1;
         } else {
             SurplusNum = pagenum * 8;
         };

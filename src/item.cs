@@ -9,6 +9,8 @@ public class item : MonoBehaviour {
 	public Image img;
 
 	public void Show(string _name){
+		name.text = _name;
+		img.sprite = Resources.Load("MyTexture/" + _name, typeof(Sprite)) as Sprite;
 	}
 
 	

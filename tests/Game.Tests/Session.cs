@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.UI;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The player and the server stand-in in-process, with fresh state and a temporary data folder.</summary>
+public sealed class Session : IDisposable
+{
+    public readonly GameServer Server = new GameServer();
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    public Session(string login = null)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server.Start(port);
+        Console.SetOut(output);
+        ReadyCardAndAllCard.AllCardPaixu.Clear();
+        Player.Start($"http://127.0.0.1:{port}/studentpic/", Data);
+        if (login != null) Run("click Camera openLoginWindow", "type Username " + login, "type Password pw", "click Camera LoginButton", "wait 1");
+    }
+
+    /// <summary>Adds a player, with these monsters, on the server.</summary>
+    public GameServer.Player Add(string name, params string[] monsters)
+    {
+        Server.Handle("register", new Dictionary<string, string> { ["UserName"] = name, ["UserPassword"] = "pw" });
+        var p = Server.Players.Last();
+        foreach (var m in monsters) Server.Handle("qrcode", new Dictionary<string, string> { ["qrcode"] = m, ["UserID"] = p.UserID.ToString() });
+        return p;
+    }
+
+    /// <summary>Runs player commands; returns what they printed.</summary>
+    public string Run(params string[] lines)
+    {
+        int from = output.GetStringBuilder().Length;
+        foreach (var line in lines) Player.Execute(line);
+        return output.ToString().Substring(from);
+    }
+
+    public static string Text(string path) =>
+        Player.Find(path).GetComponent<InputField>()?.text ?? Player.Find(path).GetComponent<Text>().text;
+    public static bool Shown(string path) => Player.Find(path) != null;
+    public string File(string name) => System.IO.File.ReadAllText(Path.Combine(Data, "StreamingAssets", name));
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Server.Stop();
+        Directory.Delete(Data, true);
+    }
+}
