@@ -29,6 +29,10 @@ public class GameServer
     {
         new Monster { Name = "Knight", Cost = 3, Power = 10, Life = 60, MaxPower = 40, MaxLife = 200 },
         new Monster { Name = "Orc", Cost = 4, Power = 12, Life = 80, MaxPower = 45, MaxLife = 240 },
+        new Monster { Name = "Goblin", Cost = 2, Power = 6, Life = 40, MaxPower = 30, MaxLife = 150 },
+        new Monster { Name = "Troll", Cost = 7, Power = 16, Life = 120, MaxPower = 60, MaxLife = 300 },
+        new Monster { Name = "Wolf", Cost = 3, Power = 9, Life = 50, MaxPower = 35, MaxLife = 160 },
+        new Monster { Name = "Golem", Cost = 8, Power = 15, Life = 150, MaxPower = 55, MaxLife = 350 },
         new Monster { Name = "StoneMan", Cost = 6, Power = 14, Life = 50, MaxPower = 50, MaxLife = 150 },
         new Monster { Name = "Vulture", Cost = 5, Power = 8, Life = 40, MaxPower = 35, MaxLife = 120 },
         new Monster { Name = "Scorpion", Cost = 4, Power = 9, Life = 45, MaxPower = 35, MaxLife = 130 },

@@ -14,10 +14,11 @@ public sealed class Session : IDisposable
 {
     public readonly GameServer Server = new GameServer();
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+    public readonly string Url;
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    public Session(string login = null)
+    public Session()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -26,9 +27,12 @@ public sealed class Session : IDisposable
         Server.Start(port);
         Console.SetOut(output);
         ReadyCardAndAllCard.AllCardPaixu.Clear();
-        Player.Start($"http://127.0.0.1:{port}/studentpic/", Data);
-        if (login != null) Run("click Camera openLoginWindow", "type Username " + login, "type Password pw", "click Camera LoginButton", "wait 1");
+        Url = $"http://127.0.0.1:{port}/studentpic/";
+        Player.Start(Url, Data);
     }
+
+    public string Login(string name, string password = "pw") =>
+        Run("click Camera openLoginWindow", "type Username " + name, "type Password " + password, "click Camera LoginButton", "wait 1");
 
     /// <summary>Adds a player, with these monsters, on the server.</summary>
     public GameServer.Player Add(string name, params string[] monsters)
