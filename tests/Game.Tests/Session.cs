@@ -43,6 +43,17 @@ public sealed class Session : IDisposable
         return p;
     }
 
+    /// <summary>From the menu: a random match, then the lineup scene.</summary>
+    public void ToPaixu() => Run("click Camera GoHeroPX", "wait 9");
+
+    /// <summary>From the menu: these cards docked in the lineup, then the battle.</summary>
+    public void ToBattle(params string[] cards)
+    {
+        ToPaixu();
+        foreach (var c in cards) Run("press " + c, "release " + c);
+        Run("click ScrollView GoWar", "wait 0.2");
+    }
+
     /// <summary>Runs player commands; returns what they printed.</summary>
     public string Run(params string[] lines)
     {
