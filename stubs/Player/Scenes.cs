@@ -142,7 +142,7 @@ public static class Scenes
         var content = O("Content", s.ErrorWindow);
         T(content, "error", "error");
         T(content, "regerror", "regerror");
-        T(null, "debug");
+        T(null, "debug").gameObject.AddComponent<TestClickButton>();
         Img("Title").gameObject.AddComponent<indexItween>();
         Img("LeftLight").gameObject.AddComponent<indexLTurnColor>();
         Img("UpArrow").gameObject.AddComponent<indextrunUppostion>();
@@ -198,7 +198,9 @@ public static class Scenes
         h.sKillParent = O("sKillParent");
         h.sKill = O("skill", null, false);
         h.item = O("item", O("Content", view), false);
-        Img("ItemIcon", h.item);
+        var entry = h.item.AddComponent<item>();
+        entry.img = Img("ItemIcon", h.item);
+        entry.name = T(h.item, "name");
         foreach (var t in new[] { "Cost", "Power", "Life" }) T(h.item, t, "0");
         h.item.AddComponent<CardMoveInGroup>().sKillParent = h.sKillParent;
     }

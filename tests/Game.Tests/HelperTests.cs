@@ -1,21 +1,18 @@
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class HelperTests
 {
     [Fact]
-    public void A_test_button_logs_its_name_and_an_item_shows_its_card()
+    public void The_test_button_logs_its_name_and_a_card_entry_shows_its_card()
     {
         using var s = new Session();
-        var button = new GameObject("TestButton");
-        button.AddComponent<TestClickButton>();
-        Assert.Contains("TestButton", s.Run("click TestButton OnClick"));
-        var entry = new GameObject("entry").AddComponent<item>();
-        entry.name = new GameObject("name").AddComponent<Text>();
-        entry.img = new GameObject("img").AddComponent<Image>();
-        entry.Show("Knight");
-        Assert.Equal("Knight", entry.name.text);
-        Assert.Equal("MyTexture/Knight", entry.img.sprite.name);
+        Assert.Contains("debug\n", s.Run("click debug OnClick"));
+        s.Add("alice", "Knight");
+        s.Add("bob", "Orc");
+        s.Login("alice");
+        s.ToPaixu();
+        s.Run("click Knight Show Knight");
+        Assert.Equal("Knight", Session.Text("Knight/name"));
+        Assert.Equal("MyTexture/Knight", Player.Find("Knight/ItemIcon").GetComponent<UnityEngine.UI.Image>().sprite.name);
     }
 }
