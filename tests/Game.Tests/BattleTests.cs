@@ -7,10 +7,7 @@ public class BattleTests
 {
     static Session InBattle(out GameServer.Player me, string[] mine, params string[] enemy)
     {
-        var s = new Session();
-        me = s.Add("alice", mine);
-        s.Add("bob", enemy);
-        s.Login("alice");
+        var s = Session.Alice(out me, mine, enemy);
         s.ToBattle(mine);
         return s;
     }

@@ -4,13 +4,7 @@ using Xunit;
 
 public class MenuTests
 {
-    static Session LoggedIn(out GameServer.Player me, params string[] monsters)
-    {
-        var s = new Session();
-        me = s.Add("alice", monsters);
-        s.Login("alice");
-        return s;
-    }
+    static Session LoggedIn(out GameServer.Player me, params string[] monsters) => Session.Alice(out me, monsters);
 
     static string Notice => Session.Text("xinxiwindow/Content/error");
 
@@ -18,7 +12,6 @@ public class MenuTests
     public void The_profile_is_shown()
     {
         using var s = LoggedIn(out var me);
-        me.CangkuPower = 7;
         Assert.Equal("ID:" + me.NoID, Session.Text("ID"));
         Assert.Equal("100", Session.Text("ZuanShi"));
         Assert.Equal("血量存储:0 攻击存储:0", Session.Text("Health"));

@@ -7,10 +7,8 @@ public class MyHeroTests
 {
     static Session InMyHero(out GameServer.Player me, params string[] monsters)
     {
-        var s = new Session();
-        me = s.Add("alice", monsters);
+        var s = Session.Alice(out me, monsters);
         me.CangkuPower = me.CangkuHealth = 3;
-        s.Login("alice");
         s.Run("click Camera MyHeroScene", "wait 0.2");
         return s;
     }

@@ -6,14 +6,7 @@ using Xunit;
 
 public class PaixuTests
 {
-    static Session Ready(out GameServer.Player me)
-    {
-        var s = new Session();
-        me = s.Add("alice", "Knight", "Vulture");
-        s.Add("bob", "Orc");
-        s.Login("alice");
-        return s;
-    }
+    static Session Ready(out GameServer.Player me) => Session.Alice(out me, new[] { "Knight", "Vulture" }, "Orc");
 
     static string[] Slots() => Player.Find("sKillParent").transform.Cast<Transform>().Select(t => t.name + ":" + t.childCount).ToArray();
     static string[] Listed() => Player.Find("ScrollView/Content").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();

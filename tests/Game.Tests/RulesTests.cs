@@ -7,10 +7,7 @@ public class RulesTests
 {
     static Session InBattle(out GameServer.Player me)
     {
-        var s = new Session();
-        me = s.Add("alice", "Knight", "Vulture");
-        s.Add("bob", "Troll");
-        s.Login("alice");
+        var s = Session.Alice(out me, new[] { "Knight", "Vulture" }, "Troll");
         s.ToBattle("Knight", "Vulture");
         s.Run("wait 2", "click Camera CardUIClick Knight", "click Camera CardUIClick Vulture", "wait 0.05");
         return s;

@@ -34,6 +34,16 @@ public sealed class Session : IDisposable
     public string Login(string name, string password = "pw") =>
         Run("click Camera openLoginWindow", "type Username " + name, "type Password " + password, "click Camera LoginButton", "wait 1");
 
+    /// <summary>alice, with her monsters, logged in; bob, with his, there to meet.</summary>
+    public static Session Alice(out GameServer.Player me, string[] mine, params string[] bobs)
+    {
+        var s = new Session();
+        me = s.Add("alice", mine);
+        if (bobs.Length > 0) s.Add("bob", bobs);
+        s.Login("alice");
+        return s;
+    }
+
     /// <summary>Adds a player, with these monsters, on the server.</summary>
     public GameServer.Player Add(string name, params string[] monsters)
     {

@@ -6,9 +6,7 @@ public class ZbarTests
 {
     static Session InZbar(out GameServer.Player me, params string[] monsters)
     {
-        var s = new Session();
-        me = s.Add("alice", monsters);
-        s.Login("alice");
+        var s = Session.Alice(out me, monsters);
         s.Run("click Camera GetMonster", "wait 0.2");
         return s;
     }
