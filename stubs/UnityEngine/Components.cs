@@ -60,10 +60,9 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        float min, max = 1, current;
-        public float minValue { get => min; set { min = value; this.value = current; } }
+        float max = 1, current;
         public float maxValue { get => max; set { max = value; this.value = current; } }
-        public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
+        public float value { get => current; set => current = Mathf.Clamp(value, 0, max); }
     }
 
     public class ScrollRect : Behaviour { public float horizontalNormalizedPosition; }

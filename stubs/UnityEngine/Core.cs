@@ -305,12 +305,6 @@ namespace UnityEngine
             if (pendingScene is int next) { pendingScene = null; LoadScene(next); }
         }
 
-        /// <summary>Runs frames for that many unscaled seconds.</summary>
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds * 30) && !QuitRequested; i++) Frame();
-        }
-
         /// <summary>Builds a Resources asset: objects made by build are kept out of the scene.</summary>
         public static void Asset(string path, Func<Object> build)
         {
