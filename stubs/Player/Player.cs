@@ -48,8 +48,6 @@ public static class Player
         var w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
         float F(int i) => float.Parse(w[i]);
-        var rest = line.Trim().Split(' ', 2).ElementAtOrDefault(1) ?? "";
-        float[] nums() => rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(float.Parse).ToArray();
         switch (w[0])
         {
             case "wait":
@@ -92,7 +90,7 @@ public static class Player
             case "mouse": Input.mousePosition = new Vector3(F(1), F(2), 0); break;
             case "scroll": Input.scrollWheel = F(1); break;
             case "touch":
-                var v = nums();
+                var v = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(float.Parse).ToArray();
                 Input.touches = Enumerable.Range(0, v.Length / 4).Select(i => new Touch
                 {
                     position = new Vector2(v[i * 4], v[i * 4 + 1]),
