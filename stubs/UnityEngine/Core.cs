@@ -204,7 +204,7 @@ namespace UnityEngine
                 job.time = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
                 return true;
             };
-            if (Engine.Step(job)) Engine.jobs.Add(job);
+            if (Engine.Call(job.step)) Engine.jobs.Add(job);
             return new Coroutine();
         }
 
@@ -287,17 +287,16 @@ namespace UnityEngine
             float length = 1f / 30 + (float)(jitter.NextDouble() - 0.5) * 0.002f;
             Time.deltaTime = length * Time.timeScale;
             Time.time += Time.deltaTime;
-            var live = Behaviours().Where(b => b.enabled && b.gameObject.activeInHierarchy).ToList();
-            foreach (var b in live.Where(b => b.awoken && !b.started)) { b.started = true; Lifecycle(b, "Start"); }
-            foreach (var b in Behaviours().Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy)) Lifecycle(b, "Update");
-            foreach (var t in tickers.ToList()) if (!Call(t, false)) tickers.Remove(t);
+            foreach (var b in Live().Where(b => b.awoken && !b.started).ToList()) { b.started = true; Lifecycle(b, "Start"); }
+            foreach (var b in Live().Where(b => b.started)) Lifecycle(b, "Update");
+            foreach (var t in tickers.ToList()) if (!Call(t)) tickers.Remove(t);
             foreach (var job in jobs.ToList())
             {
                 if (!job.owner) { jobs.Remove(job); continue; }
                 if (frameCount < job.frame || Time.time < job.time) continue;
-                if (!Step(job)) jobs.Remove(job);
+                if (!Call(job.step)) jobs.Remove(job);
             }
-            foreach (var b in Behaviours().Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy)) Lifecycle(b, "LateUpdate");
+            foreach (var b in Live().Where(b => b.started)) Lifecycle(b, "LateUpdate");
             foreach (var o in destroyQueue.ToList()) Kill(o);
             destroyQueue.Clear();
             objects.RemoveAll(o => o.destroyed);
@@ -312,10 +311,9 @@ namespace UnityEngine
             try { assets[path] = build(); } finally { buildingAsset = false; }
         }
 
-        internal static bool Step(Job job) => Call(job.step, false);
-
-        static IEnumerable<Behaviour> Behaviours() =>
-            objects.ToList().Where(o => !o.destroyed).SelectMany(o => o.components.OfType<Behaviour>().ToList()).Where(b => !b.destroyed);
+        static IEnumerable<Behaviour> Live() =>
+            objects.ToList().Where(o => !o.destroyed).SelectMany(o => o.components.OfType<Behaviour>().ToList())
+                .Where(b => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy);
 
         static void Lifecycle(Behaviour b, string method)
         {
@@ -366,15 +364,15 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a callback; an exception is logged with its stack trace, as Unity does.</summary>
-        internal static void Call(Action action) => Call(() => { action(); return true; }, false);
-        internal static bool Call(Func<bool> action, bool onError)
+        internal static void Call(Action action) => Call(() => { action(); return true; });
+        internal static bool Call(Func<bool> action)
         {
             try { return action(); }
             catch (Exception e)
             {
                 while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
                 Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
-                return onError;
+                return false;
             }
         }
 
@@ -392,10 +390,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            bool wasAsset = buildingAsset;
-            buildingAsset = false;
             var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
-            buildingAsset = wasAsset;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.parent = parent;
