@@ -115,6 +115,7 @@ public static class Player
         if (!t.gameObject.activeSelf) return;
         var text = t.GetComponent<InputField>()?.text ?? t.GetComponent<Text>()?.text;
         if (text != null) Console.WriteLine(path + ": " + text.Replace("\n", "\\n"));
+        if (t.GetComponent<Button>()?.interactable == false) Console.WriteLine(path + ": (not interactable)");
         foreach (Transform child in t) Show(child, path + "/" + child.name);
     }
 }
