@@ -77,7 +77,7 @@ public class GameServer
         if (file.StartsWith("/studentpic/") && file.EndsWith(".php"))
             lock (gate)
                 try { reply = Handle(file.Substring(12, file.Length - 16), form); }
-                catch (Exception e) { reply = null; Console.Error.WriteLine(e.Message); }
+                catch (Exception e) { Console.Error.WriteLine(e.Message); }
         context.Response.StatusCode = reply == null ? 404 : 200;
         var bytes = Encoding.UTF8.GetBytes(reply ?? "not found");
         context.Response.OutputStream.Write(bytes, 0, bytes.Length);

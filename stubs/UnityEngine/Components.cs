@@ -1,7 +1,7 @@
 // Stand-in for Unity's built-in components that the scripts use: UI (Text, InputField, Image,
 // Button, Slider, ScrollRect), Camera, AudioSource (no sound device: Play does nothing),
-// Animator, NavMeshAgent (walks straight to its destination) and the EventSystems handlers.
-using System.Collections.Generic;
+// Animator (no animation: SetInteger does nothing), NavMeshAgent (walks straight to its
+// destination) and the EventSystems handlers.
 using System.Linq;
 
 namespace UnityEngine
@@ -20,8 +20,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-        public void SetInteger(string name, int value) => integers[name] = value;
+        public void SetInteger(string name, int value) { }
     }
 }
 

@@ -31,16 +31,14 @@ namespace DG.Tweening
 public class iTween
 {
     public enum EaseType { linear, easeOutSine }
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
-    /// <summary>Scales to args["scale"] at args["speed"] (units a second) or over args["time"].</summary>
+    /// <summary>Scales to args["scale"] at args["speed"] (units a second), eased and looped as args say.</summary>
     public static void ScaleTo(GameObject target, Hashtable args)
     {
         Vector3 from = target.transform.localScale, to = (Vector3)args["scale"];
-        float duration = args.Contains("speed") ? Vector3.Distance(from, to) / Convert.ToSingle(args["speed"])
-            : args.Contains("time") ? Convert.ToSingle(args["time"]) : 1;
-        var ease = args["easeType"] as EaseType? ?? EaseType.linear;
-        var loop = args["loopType"] as LoopType? ?? LoopType.none;
+        float duration = Vector3.Distance(from, to) / Convert.ToSingle(args["speed"]);
+        bool sine = Equals(args["easeType"], EaseType.easeOutSine), pingPong = Equals(args["loopType"], LoopType.pingPong);
         float elapsed = 0;
         Engine.tickers.Add(() =>
         {
@@ -48,13 +46,11 @@ public class iTween
             if (!target.activeInHierarchy) return true;
             elapsed += Time.deltaTime;
             float p = Math.Min(elapsed / duration, 1);
-            float e = ease == EaseType.easeOutSine ? (float)Math.Sin(p * Math.PI / 2) : p;
-            target.transform.localScale = Vector3.Lerp(from, to, e);
+            target.transform.localScale = Vector3.Lerp(from, to, sine ? (float)Math.Sin(p * Math.PI / 2) : p);
             if (p < 1) return true;
             elapsed = 0;
-            if (loop == LoopType.pingPong) (from, to) = (to, from);
-            else if (loop == LoopType.loop) target.transform.localScale = from;
-            return loop != LoopType.none;
+            (from, to) = (to, from);
+            return pingPong;
         });
     }
 }
