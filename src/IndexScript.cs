@@ -15,8 +15,8 @@ public class IndexScript : MonoBehaviour
 	public GameObject Password;
 	public GameObject ErrorWindow;
 	private ArrayList AR;
-	public string url = "http://www.game-server.example/studentpic/login.php";
-	public string regsiterurl = "http://www.game-server.example/studentpic/register.php";
+	public string url = "https://www.game-server.example/studentpic/login.php";
+	public string regsiterurl = "https://www.game-server.example/studentpic/register.php";
 	// Use this for initialization
 	void Start ()
 	{
@@ -136,6 +136,7 @@ public class IndexScript : MonoBehaviour
 			Debug.Log("有，覆盖");
 			sw = t.CreateText ();
 		}
+		if (!OperatingSystem.IsWindows ()) File.SetUnixFileMode (file, UnixFileMode.UserRead | UnixFileMode.UserWrite); //只有本人可读写
 		sw.WriteLine (savemessage);    //以行的形式写入信息  
 		sw.Close ();//关闭流  
 		sw.Dispose (); //销毁流
@@ -150,7 +151,7 @@ public class IndexScript : MonoBehaviour
 		yield return wwwText;
 		Debug.Log (wwwText.text.Split (',') [0]);
 		if(wwwText.text != string.Empty){
-			StartCoroutine (IPostData (wwwText.text.Split (',') [0].ToString ().Replace("\n",string.Empty), wwwText.text.Split (',') [1].ToString ().Replace("\n",string.Empty)));
+			StartCoroutine (IPostData (wwwText.text.Split (',') [0].ToString ().Replace("\n",string.Empty), wwwText.text.Split (',') [1].ToString ().TrimEnd('\r', '\n')));
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class MenuScript : MonoBehaviour
 	public Text ZuanShi;
 
 	public string nickurl = "http://game-server.example/studentpic/editnickname.php"; // 修改昵称
-	public string passwordurl = "http://game-server.example/studentpic/editpass.php"; // 修改密码
+	public string passwordurl = "https://game-server.example/studentpic/editpass.php"; // 修改密码
 	public string enmyserchurl = "http://game-server.example/studentpic/enmyserchurl.php"; // 增加敌人
 	public string changepicurl = "http://game-server.example/studentpic/changepicurl.php"; // 修改头像
 	public string listfriendurl = "http://game-server.example/studentpic/listfriendurl.php"; // 列出敌人
@@ -63,7 +63,7 @@ public class MenuScript : MonoBehaviour
 
 	public void reserchEnmy()
 	{
-		if (int.Parse(EnmyID.GetComponent<InputField>().text) == ReadyCardAndAllCard.userNoID)
+		if (EnmyID.GetComponent<InputField>().text == ReadyCardAndAllCard.userNoID.ToString())
 		{
 			xinxiwindow.transform.Find("Content/error").gameObject.GetComponent<Text>().text = "不能加自己";
 			xinxiwindow.SetActive(true);
@@ -414,6 +414,7 @@ public class MenuScript : MonoBehaviour
 			sw = fileindexpaixu.CreateText(); //返回文件流
 		}
 
+		if (!System.OperatingSystem.IsWindows()) File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite); //只有本人可读写
 		sw.WriteLine(savemessage);
 		sw.Close();
 		sw.Dispose();

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,7 @@ public class IndexTests
         Assert.Equal("Menu", Engine.SceneName);
         Assert.Equal("alice", Session.Text("username"));
         Assert.Equal("alice,pw\n", s.File("zhanghao.txt"));
+        Assert.True(System.OperatingSystem.IsWindows() || File.GetUnixFileMode(Path.Combine(s.Data, "StreamingAssets", "zhanghao.txt")) == (UnixFileMode.UserRead | UnixFileMode.UserWrite));
     }
 
     [Fact]
@@ -44,6 +46,10 @@ public class IndexTests
         s.Run("wait 1");
         Assert.Equal("Menu", Engine.SceneName);
         Assert.Equal("alice", Session.Text("username"));
+        File.WriteAllText(Path.Combine(s.Data, "StreamingAssets", "zhanghao.txt"), "alice,pw\r\n");
+        Player.Start(s.Url, s.Data);
+        s.Run("wait 1");
+        Assert.Equal("Menu", Engine.SceneName);
     }
 
     [Fact]
