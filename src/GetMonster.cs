@@ -119,6 +119,8 @@ public class GetMonster : MonoBehaviour
 	
 		if (www.error != null) {
 			m_info = www.error;
+			MonsterPicImage.SetActive(true);
+			MonsterPicImage.transform.Find("ScanLose").gameObject.SetActive(true);
 			yield return null;
 		} else {
 			m_info = www.text;

@@ -302,7 +302,7 @@ public class MyHeroScript : MonoBehaviour {
         yield return www;
 
         if (www.error != null) {
-            yield return null;
+            yield break;
         }
         //假提示信息
         GameObject.Find("hitokbutton").gameObject.transform.Find("jiadianok").gameObject.SetActive(true);

@@ -89,7 +89,7 @@ public class ReadyCardAndAllCard : MonoBehaviour {
         yield return www;
         if (www.error != null)
         {
-            yield return null;
+            yield break;
         }
         // Raw response text is stored unparsed. Whatever reads it later does the splitting.
         enmyLoginBackMonsterValue = www.text;
@@ -142,7 +142,7 @@ public class ReadyCardAndAllCard : MonoBehaviour {
         yield return www;
         if (www.error != null)
         {
-            yield return null;
+            yield break;
         }
         // Raw text is kept for later parsing.
         LoginBackMonsterValue = www.text;

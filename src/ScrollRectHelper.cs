@@ -161,7 +161,7 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 		ReadyCardAndAllCard.AllCardPaixu.Clear ();
 		foreach (Transform trans in sKillParent.transform) {
 			if (trans.gameObject.transform.childCount > 0) {
-				if (trans.gameObject.name != "skill" || trans.gameObject.name != "skill(Clone)") {
+				if (trans.gameObject.name != "skill" && trans.gameObject.name != "skill(Clone)") {
 					// Each slot's card is the child named like the slot; loadMonsterSave names
 					// both identically.
 					ReadyCardAndAllCard.AllCardPaixu.Add(trans.gameObject.name+","+trans.gameObject.transform.Find (trans.gameObject.name).transform.Find ("Cost").GetComponentInChildren<Text> ().text+","+trans.gameObject.transform.Find (trans.gameObject.name).transform.Find ("Power").GetComponentInChildren<Text> ().text+","+trans.gameObject.transform.Find (trans.gameObject.name).transform.Find ("Life").GetComponentInChildren<Text> ().text);
@@ -232,8 +232,7 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 					}
 				}
 			}
-			// If no saved name matched a current card, nothing is built.
-			if(ReadyCardAndAllCard.AllCardPaixu.Count>0){
+			// If no saved name matched a current card, every card gets an empty slot and a list entry.
 				for(int i = 0;i<ReadyCardAndAllCard.AllCardPaixu.Count;i++){
 
 							// Filled slots come first, in saved order, each slot named after its
@@ -279,7 +278,6 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 					ceil1.transform.Find ("Power").GetComponentInChildren<Text> ().text = AllCardNew.Split ('-') [i].Split (',') [2];
 					ceil1.transform.Find ("Life").GetComponentInChildren<Text> ().text = AllCardNew.Split ('-') [i].Split (',') [3];
 				}
-			}
 		}else{
 			for (int i = 0; i < AllCardNew.Split ('-').Length - 1; i++) {
 				print (AllCardNew.Split ('-') [i]);

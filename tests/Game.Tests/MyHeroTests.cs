@@ -63,6 +63,9 @@ public class MyHeroTests
         Assert.Equal((10, 61, 3, 2), (me.Monsters[0].Power, me.Monsters[0].Life, me.CangkuPower, me.CangkuHealth));
         s.Run("wait 2.2");
         Assert.False(Session.Shown("hitokbutton/jiadianok"));
+        s.Server.Stop();
+        s.Run("click Camera NewPowerAndHealth", "wait 0.1");
+        Assert.False(Session.Shown("hitokbutton/jiadianok"));
     }
 
     [Fact]

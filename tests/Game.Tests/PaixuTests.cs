@@ -31,6 +31,22 @@ public class PaixuTests
         Assert.Equal(new[] { "Vulture:1", "skill(Clone):0" }, Slots());
         Assert.Equal("40", Session.Text("sKillParent/Vulture/Vulture/Life"));
         Assert.Equal(new[] { "Knight" }, Listed());
+        s.Run("click ScrollView BackMenu", "wait 0.1");
+        File.WriteAllText(Path.Combine(s.Data, "StreamingAssets", me.NoID + ".txt"), "Dragon,1,1,1-\n");
+        s.ToPaixu();
+        Assert.Equal(new[] { "skill(Clone):0", "skill(Clone):0" }, Slots());
+        Assert.Equal(new[] { "Knight", "Vulture" }, Listed());
+    }
+
+    [Fact]
+    public void Failed_monster_requests_keep_the_monsters_already_known()
+    {
+        using var s = Ready(out _);
+        var ready = Player.Find("ReadyPaixuAndAllCard").GetComponent<ReadyCardAndAllCard>();
+        ready.ReGetMyALlMonsterMessageurl = ready.ReGelistenmyallmonster = s.Url + "missing.php";
+        var known = (ReadyCardAndAllCard.LoginBackMonsterValue, ReadyCardAndAllCard.enmyLoginBackMonsterValue);
+        s.ToPaixu();
+        Assert.Equal(known, (ReadyCardAndAllCard.LoginBackMonsterValue, ReadyCardAndAllCard.enmyLoginBackMonsterValue));
     }
 
     [Fact]

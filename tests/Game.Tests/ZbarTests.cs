@@ -31,6 +31,9 @@ public class ZbarTests
         Assert.True(Session.Shown("MonsterPicImage/wrong"));
         Assert.Equal("", Session.Text("MonsterPicImage/Cost"));
         Assert.Equal(new[] { "Orc" }, me.Monsters.Select(m => m.Name));
+        s.Server.Stop();
+        Scan(s, "Knight");
+        Assert.True(Session.Shown("MonsterPicImage/ScanLose"));
     }
 
     [Fact]
