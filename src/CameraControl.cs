@@ -151,7 +151,7 @@ public class CameraControl : MonoBehaviour
         
         MyHealthBar.GetComponent<UIUnitFrame_Bar>().SetValue(MyHealthBar.GetComponent<UIUnitFrame_Bar>().value - value);
         if (MyHealthBar.GetComponent<UIUnitFrame_Bar>().value == 0) {
-            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find("Point_Blue").gameObject.transform.position, GameObject.Find("Point_Blue").gameObject.transform.rotation) as GameObject;
+            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").gameObject.transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").gameObject.transform.rotation) as GameObject;
             if (gamestate==1)
             {
                 gamestate = 0;
@@ -167,7 +167,7 @@ public class CameraControl : MonoBehaviour
         enmyHealthBar.GetComponent<UIUnitFrame_Bar>().SetValue(enmyHealthBar.GetComponent<UIUnitFrame_Bar>().value - value);
         if (enmyHealthBar.GetComponent<UIUnitFrame_Bar>().value == 0)
         {
-            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find("Point_Red").gameObject.transform.position, GameObject.Find("Point_Red").gameObject.transform.rotation) as GameObject;
+            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").gameObject.transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").gameObject.transform.rotation) as GameObject;
             if (gamestate==1)
             {
 
@@ -192,6 +192,7 @@ public class CameraControl : MonoBehaviour
         if (www.error != null)
         {
             m_info = www.error;
+            Time.timeScale = 0;
             yield return null;
         }
         else

@@ -108,7 +108,7 @@ public class FarKillMonsterScript : MonoBehaviour {
 					}else{
 						enemyBloodValue = EnemyGameObject.GetComponent<FarKillMonsterScript> ().BloodValue;
 					}
-					if (enemyBloodValue > 0) {
+					if (enemyBloodValue >= 1) {
 						transform.LookAt(EnemyGameObject.transform);
 						// Within 10 units the fighter stops its NavMeshAgent and attacks. Beyond
 						// that it walks toward the target.
@@ -123,8 +123,7 @@ public class FarKillMonsterScript : MonoBehaviour {
 				
 									AttackRemoveBlood ();
 									if (this.gameObject.layer == 11) {
-										// This layer calls MonsterMagicDelay here and again below,
-										// so it strikes at once twice plus once delayed.
+										// This layer strikes at once and again after its delay.
 										MonsterMagicDelay ();
 										Invoke ("MonsterMagicDelay", 1f);
 									} else if (this.gameObject.layer == 8) {
@@ -142,7 +141,6 @@ public class FarKillMonsterScript : MonoBehaviour {
 									} else {
 										Invoke ("MonsterMagicDelay", 0.5f);
 									}
-									MonsterMagicDelay ();
 									isattack = true;
 
 							}
@@ -158,7 +156,8 @@ public class FarKillMonsterScript : MonoBehaviour {
 		
 	void AttackRemoveBlood(){
 		// This blocks new attacks until FirstAttackDelay runs. Layers with no branch below never
-		// schedule it, so only a hit taken through BeHit frees them again.
+		// schedule it, so only a hit taken through BeHit, or a strike whose target is gone, frees
+		// them again.
 		isattack = true;
 		if (this.gameObject.layer == 8) {
 
@@ -304,6 +303,8 @@ public class FarKillMonsterScript : MonoBehaviour {
 				// foe.
 				isattack = false;
 			}
+		} else {
+			isattack = false;
 		}
 	}
 

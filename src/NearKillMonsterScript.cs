@@ -161,7 +161,7 @@ public class NearKillMonsterScript : MonoBehaviour {
                     }
 
 
-                    if (enemyBloodValue > 0) {
+                    if (enemyBloodValue >= 1) {
                         transform.LookAt(EnemyGameObject.transform);
                         //判断如果大于目标值的话，
                         if (Vector3.Distance(gameObject.transform.position, EnemyGameObject.gameObject.transform.position) > 3) {
@@ -201,8 +201,8 @@ public class NearKillMonsterScript : MonoBehaviour {
     private void FirstAttackDelay() {
         if (EnemyGameObject != null) {
             EnemyGameObject.SendMessage("BeHit", BegainStrValue + "-" + gameObject.name);
-            isattack = false;
         }
+        isattack = false;
     }
     /// <summary>
     /// Shows the near fx.战斗特效

@@ -23,9 +23,9 @@ public class indextrunUppostion : MonoBehaviour {
 	void truncolor(){
 		if(lfetOrright == 1){
 			transform.Translate(0f,1.1f,0f);
-			gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (gameObject.GetComponent<UnityEngine.UI.Image> ().color.a, gameObject.GetComponent<UnityEngine.UI.Image> ().color.g, gameObject.GetComponent<UnityEngine.UI.Image> ().color.b+0.1f);
+			gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (gameObject.GetComponent<UnityEngine.UI.Image> ().color.r, gameObject.GetComponent<UnityEngine.UI.Image> ().color.g, gameObject.GetComponent<UnityEngine.UI.Image> ().color.b+0.1f);
 		}else if(lfetOrright == 2){
-			gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (gameObject.GetComponent<UnityEngine.UI.Image> ().color.a, gameObject.GetComponent<UnityEngine.UI.Image> ().color.g, gameObject.GetComponent<UnityEngine.UI.Image> ().color.b-0.1f);
+			gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (gameObject.GetComponent<UnityEngine.UI.Image> ().color.r, gameObject.GetComponent<UnityEngine.UI.Image> ().color.g, gameObject.GetComponent<UnityEngine.UI.Image> ().color.b-0.1f);
 			transform.Translate(0f,-1.1f,0f);
 		}
 	}
