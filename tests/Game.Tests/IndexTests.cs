@@ -16,7 +16,7 @@ public class IndexTests
         Assert.Equal("Menu", Engine.SceneName);
         Assert.Equal("alice", Session.Text("username"));
         Assert.Equal("alice,pw\n", s.File("zhanghao.txt"));
-        Assert.True(System.OperatingSystem.IsWindows() || File.GetUnixFileMode(Path.Combine(s.Data, "StreamingAssets", "zhanghao.txt")) == (UnixFileMode.UserRead | UnixFileMode.UserWrite));
+        Assert.True(System.OperatingSystem.IsWindows() || File.GetUnixFileMode(s.SavedPath("zhanghao.txt")) == (UnixFileMode.UserRead | UnixFileMode.UserWrite));
     }
 
     [Fact]
@@ -46,7 +46,7 @@ public class IndexTests
         s.Run("wait 1");
         Assert.Equal("Menu", Engine.SceneName);
         Assert.Equal("alice", Session.Text("username"));
-        File.WriteAllText(Path.Combine(s.Data, "StreamingAssets", "zhanghao.txt"), "alice,pw\r\n");
+        File.WriteAllText(s.SavedPath("zhanghao.txt"), "alice,pw\r\n");
         Player.Start(s.Url, s.Data);
         s.Run("wait 1");
         Assert.Equal("Menu", Engine.SceneName);

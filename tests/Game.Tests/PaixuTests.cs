@@ -26,13 +26,13 @@ public class PaixuTests
     public void A_saved_order_fills_slots_first_and_drops_cards_no_longer_owned()
     {
         using var s = Ready(out var me);
-        File.WriteAllText(Path.Combine(s.Data, "StreamingAssets", me.NoID + ".txt"), "Dragon,1,1,1-Vulture,1,1,1-\n");
+        File.WriteAllText(s.SavedPath(me.NoID + ".txt"), "Dragon,1,1,1-Vulture,1,1,1-\n");
         s.ToPaixu();
         Assert.Equal(new[] { "Vulture:1", "skill(Clone):0" }, Slots());
         Assert.Equal("40", Session.Text("sKillParent/Vulture/Vulture/Life"));
         Assert.Equal(new[] { "Knight" }, Listed());
         s.Run("click ScrollView BackMenu", "wait 0.1");
-        File.WriteAllText(Path.Combine(s.Data, "StreamingAssets", me.NoID + ".txt"), "Dragon,1,1,1-\n");
+        File.WriteAllText(s.SavedPath(me.NoID + ".txt"), "Dragon,1,1,1-\n");
         s.ToPaixu();
         Assert.Equal(new[] { "skill(Clone):0", "skill(Clone):0" }, Slots());
         Assert.Equal(new[] { "Knight", "Vulture" }, Listed());

@@ -75,7 +75,8 @@ public sealed class Session : IDisposable
     public static string Text(string path) =>
         Player.Find(path).GetComponent<InputField>()?.text ?? Player.Find(path).GetComponent<Text>().text;
     public static bool Shown(string path) => Player.Find(path) is GameObject o && o.activeInHierarchy;
-    public string File(string name) => System.IO.File.ReadAllText(Path.Combine(Data, "StreamingAssets", name));
+    public string SavedPath(string name) => Path.Combine(Data, "StreamingAssets", name);
+    public string File(string name) => System.IO.File.ReadAllText(SavedPath(name));
 
     public void Dispose()
     {
