@@ -132,9 +132,9 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 	}
 	private string AllCardNew ;
 	void  Start (){
-		// 30-second countdown. jjj ticks it once per second and starts the battle at 0.
+		// 30-second countdown. countDown ticks it once per second and starts the battle at 0.
 		daojishi.text = "30";
-		InvokeRepeating ("jjj", 0f, 1f);
+		InvokeRepeating ("countDown", 0f, 1f);
 		// Invoke timing and Time.deltaTime both scale with timeScale, so a paused scale would
 		// freeze the countdown and the scrolling.
 		Time.timeScale = 1f;
@@ -145,7 +145,7 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 	/// <summary>
 	/// The repeat is never cancelled, so at 0 GoWar runs on every tick until the scene changes.
 	/// </summary>
-	void jjj(){
+	void countDown(){
 		if (int.Parse (daojishi.text) > 0) {
 			daojishi.text = (int.Parse (daojishi.text) - 1).ToString ();
 		} else {

@@ -18,10 +18,10 @@ public class pipeidaojishi : MonoBehaviour {
 	/// </summary>
 	public void gettime(string j){
 		GetComponent<UnityEngine.UI.Text> ().text = j;
-		InvokeRepeating ("jjj", 0f, 1f);
+		InvokeRepeating ("countDown", 0f, 1f);
 	}
 
-	void jjj(){
+	void countDown(){
 		GetComponent<UnityEngine.UI.Text> ().text = (int.Parse (GetComponent<UnityEngine.UI.Text> ().text)- 1).ToString();
 	}
 }
