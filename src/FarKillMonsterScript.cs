@@ -69,7 +69,7 @@ public class FarKillMonsterScript : MonoBehaviour {
 		}
 	}
 
-	void destoryobject(){		
+	void destroyObject(){		
 		Destroy (this.gameObject);
 	}
 		
@@ -93,7 +93,7 @@ public class FarKillMonsterScript : MonoBehaviour {
 				// Retagging takes the corpse out of FindGameObjectsWithTag searches at once, while
 				// the body stays for the three-second death animation.
 				transform.tag = "DeadMonster";
-				Invoke ("destoryobject", 3.0f);
+				Invoke ("destroyObject", 3.0f);
 				Blood.SetActive (false);
 				// State 0 stops all further Update logic, so the death branch runs only once.
 				mystate = 0;
@@ -199,98 +199,98 @@ public class FarKillMonsterScript : MonoBehaviour {
 				// suffix exists, which keeps one live copy per unit.
 				if(GameObject.Find(this.gameObject.name+"BlueEnchantress")){
 				}else{
-					GameObject warrior_attack_part_01 = Resources.Load ("FX/BlueEnchantress") as GameObject;
-					GameObject newWarrior_attack_part_01_go = Instantiate (Resources.Load ("FX/BlueEnchantress"), new Vector3 (this.transform.position.x, this.transform.position.y+2, this.transform.position.z), warrior_attack_part_01.transform.rotation) as GameObject;
-					newWarrior_attack_part_01_go.name = this.gameObject.name + "BlueEnchantress";
+					GameObject fxPrefab = Resources.Load ("FX/BlueEnchantress") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/BlueEnchantress"), new Vector3 (this.transform.position.x, this.transform.position.y+2, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "BlueEnchantress";
 				}
 				if(GameObject.Find(this.gameObject.name+"BlueEnchantressHit")){
 				}else{
-					GameObject warrior_attack_part_02 = Resources.Load ("FX/BlueEnchantressHit") as GameObject;
-					GameObject newWarrior_attack_part_02_go = Instantiate (Resources.Load ("FX/BlueEnchantressHit"), new Vector3 (EnemyGameObject.transform.position.x, EnemyGameObject.transform.position.y+10, EnemyGameObject.transform.position.z), warrior_attack_part_02.transform.rotation) as GameObject;
-					newWarrior_attack_part_02_go.name = this.gameObject.name + "BlueEnchantressHit";
+					GameObject fxPrefab = Resources.Load ("FX/BlueEnchantressHit") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/BlueEnchantressHit"), new Vector3 (EnemyGameObject.transform.position.x, EnemyGameObject.transform.position.y+10, EnemyGameObject.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "BlueEnchantressHit";
 				}
 
 			} else if (this.gameObject.layer == 9) {
 				if(GameObject.Find(this.gameObject.name+"MagicTortoise")){
 				}else{
-					GameObject fire_fx01 = Resources.Load ("FX/MagicTortoise") as GameObject;
-					GameObject newfire_fx01_go = Instantiate (Resources.Load ("FX/MagicTortoise"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), fire_fx01.transform.rotation) as GameObject;
+					GameObject fxPrefab = Resources.Load ("FX/MagicTortoise") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/MagicTortoise"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
 					// The suffix here also appends Time.deltaTime, so this name never matches the
 					// Find above, and a new effect spawns on every attack.
-					newfire_fx01_go.name = this.gameObject.name + "MagicTortoise"+Time.deltaTime;
+					fx.name = this.gameObject.name + "MagicTortoise"+Time.deltaTime;
 				}
 				if(GameObject.Find(this.gameObject.name+"MagicTortoiseHit")){
 				}else{
-					GameObject fire_fx02 = Resources.Load ("FX/MagicTortoiseHit") as GameObject;
-					GameObject newfire_fx02_go = Instantiate (Resources.Load ("FX/MagicTortoiseHit"), EnemyGameObject.transform.position, fire_fx02.transform.rotation) as GameObject;
-					newfire_fx02_go.name = this.gameObject.name + "MagicTortoiseHit";
+					GameObject fxPrefab = Resources.Load ("FX/MagicTortoiseHit") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/MagicTortoiseHit"), EnemyGameObject.transform.position, fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "MagicTortoiseHit";
 				}
 
 			} else if (this.gameObject.layer == 10) {
 				if(GameObject.Find(this.gameObject.name+"Vulture")){
 				}else{
-					GameObject aurora_attack_part_02 = Resources.Load ("FX/Vulture") as GameObject;
-					GameObject newaurora_attack_part_02_go = Instantiate (Resources.Load ("FX/Vulture"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), aurora_attack_part_02.transform.rotation) as GameObject;
-					newaurora_attack_part_02_go.SendMessage ("zhuizong", EnemyGameObject);
-					newaurora_attack_part_02_go.name = this.gameObject.name + "Vulture";
+					GameObject fxPrefab = Resources.Load ("FX/Vulture") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/Vulture"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.SendMessage ("zhuizong", EnemyGameObject);
+					fx.name = this.gameObject.name + "Vulture";
 				}
 
 			} else if (this.gameObject.layer == 11) {
 				if(GameObject.Find(this.gameObject.name+"GiantSpider")){
 				}else{
-					GameObject creeper_attack_part_01 = Resources.Load ("FX/GiantSpider") as GameObject;
-					GameObject newcreeper_attack_part_01_go = Instantiate (Resources.Load ("FX/GiantSpider"), new Vector3 (this.transform.position.x, this.transform.position.y + 2, this.transform.position.z), creeper_attack_part_01.transform.rotation) as GameObject;
-					newcreeper_attack_part_01_go.SendMessage ("zhuizong", EnemyGameObject);
-					newcreeper_attack_part_01_go.name = this.gameObject.name + "GiantSpider";
+					GameObject fxPrefab = Resources.Load ("FX/GiantSpider") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/GiantSpider"), new Vector3 (this.transform.position.x, this.transform.position.y + 2, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.SendMessage ("zhuizong", EnemyGameObject);
+					fx.name = this.gameObject.name + "GiantSpider";
 				}
 
 			} else if (this.gameObject.layer == 12) {
 				if(GameObject.Find(this.gameObject.name+"GiantBat")){
 				}else{
-					GameObject Element_fx02 = Resources.Load ("FX/GiantBat") as GameObject;
-					GameObject newElement_fx02_go = Instantiate (Resources.Load ("FX/GiantBat"), new Vector3 (this.transform.position.x, this.transform.position.y-1, this.transform.position.z), Element_fx02.transform.rotation) as GameObject;
-					newElement_fx02_go.SendMessage ("zhuizong", EnemyGameObject);
-					newElement_fx02_go.name = this.gameObject.name + "GiantBat";
+					GameObject fxPrefab = Resources.Load ("FX/GiantBat") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/GiantBat"), new Vector3 (this.transform.position.x, this.transform.position.y-1, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.SendMessage ("zhuizong", EnemyGameObject);
+					fx.name = this.gameObject.name + "GiantBat";
 				}
 
 			} else if (this.gameObject.layer == 13) {
 				if(GameObject.Find(this.gameObject.name+"LavaLeaper")){
 				}else{
-					GameObject assassin_seekhurt_fx = Resources.Load ("FX/LavaLeaper") as GameObject;
-					GameObject newassassin_seekhurt_fx_go = Instantiate (Resources.Load ("FX/LavaLeaper"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), assassin_seekhurt_fx.transform.rotation) as GameObject;
-					newassassin_seekhurt_fx_go.name = this.gameObject.name + "LavaLeaper";
+					GameObject fxPrefab = Resources.Load ("FX/LavaLeaper") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/LavaLeaper"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "LavaLeaper";
 				}
 
 			} else if (this.gameObject.layer == 14) {
 				if(GameObject.Find(this.gameObject.name+"StoneMan")){
 				}else{
-					GameObject male_attack01 = Resources.Load ("FX/StoneMan") as GameObject;
-					GameObject newmale_attack01_go = Instantiate (Resources.Load ("FX/StoneMan"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), male_attack01.transform.rotation) as GameObject;
-					newmale_attack01_go.name = this.gameObject.name + "StoneMan";
+					GameObject fxPrefab = Resources.Load ("FX/StoneMan") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/StoneMan"), new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "StoneMan";
 				}
 
 				if(GameObject.Find(this.gameObject.name+"StoneManHit")){
 				}else{
-					GameObject male_attack01_part02 = Resources.Load ("FX/StoneManHit") as GameObject;
-					GameObject newmale_attack01_part02_go = Instantiate (Resources.Load ("FX/StoneManHit"), EnemyGameObject.transform.position, male_attack01_part02.transform.rotation) as GameObject;
-					newmale_attack01_part02_go.name = this.gameObject.name + "StoneManHit";
+					GameObject fxPrefab = Resources.Load ("FX/StoneManHit") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/StoneManHit"), EnemyGameObject.transform.position, fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "StoneManHit";
 				}
 
 			} else if (this.gameObject.layer == 15) {
 				if(GameObject.Find(this.gameObject.name+"Scorpion")){
 				}else{
-					GameObject BlackWolf_fx = Resources.Load ("FX/Scorpion") as GameObject;
-					GameObject newBlackWolf_fx_go = Instantiate (Resources.Load ("FX/Scorpion"), new Vector3 (this.transform.position.x, this.transform.position.y+2, this.transform.position.z), BlackWolf_fx.transform.rotation) as GameObject;
-					newBlackWolf_fx_go.SendMessage ("zhuizong", EnemyGameObject);
-					newBlackWolf_fx_go.name = this.gameObject.name + "Scorpion";
+					GameObject fxPrefab = Resources.Load ("FX/Scorpion") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/Scorpion"), new Vector3 (this.transform.position.x, this.transform.position.y+2, this.transform.position.z), fxPrefab.transform.rotation) as GameObject;
+					fx.SendMessage ("zhuizong", EnemyGameObject);
+					fx.name = this.gameObject.name + "Scorpion";
 				}
 
 			} else if (this.gameObject.layer == 17) {
 				if(GameObject.Find(this.gameObject.name+"klg")){
 				}else{
-					GameObject gniomh = Resources.Load ("FX/klg") as GameObject;
-					GameObject newgniomh_go = Instantiate (Resources.Load ("FX/klg"), EnemyGameObject.transform.position, gniomh.transform.rotation) as GameObject;
-					newgniomh_go.name = this.gameObject.name + "klg";
+					GameObject fxPrefab = Resources.Load ("FX/klg") as GameObject;
+					GameObject fx = Instantiate (Resources.Load ("FX/klg"), EnemyGameObject.transform.position, fxPrefab.transform.rotation) as GameObject;
+					fx.name = this.gameObject.name + "klg";
 				}
 
 			}
@@ -313,27 +313,27 @@ public class FarKillMonsterScript : MonoBehaviour {
 		ismagic = false;
 	}
 		
-	void BeHit(string  wh){	
+	void BeHit(string  damageAndAttacker){	
 		// The attacker becomes this unit's target before the immunity check, so even a blocked hit
 		// turns it to fight back. The message is "damage-attackerName", split on '-', so an
 		// attacker name holding '-' would be cut short.
-		EnemyGameObject =GameObject.Find(wh.Split('-')[1].ToString()).gameObject;
+		EnemyGameObject =GameObject.Find(damageAndAttacker.Split('-')[1]).gameObject;
 		// An attacker already in the list is still inside its two-second immunity window, and its
 		// hit is ignored.
-		if (lasthitmeObj.Contains (wh.Split('-')[1].ToString())) {
-			Debug.Log(wh.Split('-')[1].ToString()+"还在列表里，攻击无效");
+		if (lasthitmeObj.Contains (damageAndAttacker.Split('-')[1])) {
+			Debug.Log(damageAndAttacker.Split('-')[1]+"还在列表里，攻击无效");
 		} else {
-			Debug.Log(wh.Split('-')[1].ToString()+"不在列表里，有效攻击");
-			lasthitmeObj.Add (wh.Split('-')[1].ToString());
-			Debug.Log (this.name + "被" + GameObject.Find(wh.Split('-')[1].ToString()) + "攻击" + wh.Split('-')[0].ToString ());
+			Debug.Log(damageAndAttacker.Split('-')[1]+"不在列表里，有效攻击");
+			lasthitmeObj.Add (damageAndAttacker.Split('-')[1]);
+			Debug.Log (this.name + "被" + GameObject.Find(damageAndAttacker.Split('-')[1]) + "攻击" + damageAndAttacker.Split('-')[0]);
 			// The damage is taken off the slider first and BloodValue is copied back from it, so
 			// the slider value is the health that counts. For example, 100 minus 10 leaves 90 in
 			// both.
-			Blood.GetComponent<Slider> ().value = Blood.GetComponent<Slider> ().value - float.Parse (wh.Split('-')[0].ToString());
+			Blood.GetComponent<Slider> ().value = Blood.GetComponent<Slider> ().value - float.Parse (damageAndAttacker.Split('-')[0]);
 			BloodValue = Blood.GetComponent<Slider> ().value;
 			// Each accepted hit starts its own timer that lets this attacker deal damage again
 			// after two seconds.
-			StartCoroutine (removelasthitmelist(wh.Split('-')[1].ToString()));
+			StartCoroutine (removelasthitmelist(damageAndAttacker.Split('-')[1]));
 			// Taking a hit clears isattack, so this unit may strike back on the next Update
 			// without waiting for FirstAttackDelay.
 			isattack = false;

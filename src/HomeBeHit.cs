@@ -17,32 +17,32 @@ public class HomeBeHit : MonoBehaviour
 	{
 		
 	} 
-	void BeHit (string wh)
+	void BeHit (string damageAndAttacker)
 	{
-		if (lasthitmeObj.Contains(wh.Split('-')[1].ToString())){
-			Debug.Log(wh.Split('-')[1].ToString()+"还在列表里，攻击无效");
+		if (lasthitmeObj.Contains(damageAndAttacker.Split('-')[1])){
+			Debug.Log(damageAndAttacker.Split('-')[1]+"还在列表里，攻击无效");
 		}else{
-			lasthitmeObj.Add(wh.Split('-')[1].ToString());
-			if(GameObject.Find(wh.Split('-')[1].ToString()).gameObject.GetComponent ("NearKillMonsterScript") != null){
-				if(Vector3.Distance(transform.gameObject.transform.position, GameObject.Find(wh.Split('-')[1].ToString()).gameObject.transform.position) < 3){
+			lasthitmeObj.Add(damageAndAttacker.Split('-')[1]);
+			if(GameObject.Find(damageAndAttacker.Split('-')[1]).GetComponent ("NearKillMonsterScript") != null){
+				if(Vector3.Distance(transform.position, GameObject.Find(damageAndAttacker.Split('-')[1]).transform.position) < 3){
 					if (this.tag == "Player1") {
-						Camera.main.GetComponent<CameraControl> ().removemyblood (int.Parse(wh.Split('-')[0].ToString()));
+						Camera.main.GetComponent<CameraControl> ().removemyblood (int.Parse(damageAndAttacker.Split('-')[0]));
 					} else {
-						Camera.main.GetComponent<CameraControl> ().removeenmyblood (int.Parse(wh.Split('-')[0].ToString()));
+						Camera.main.GetComponent<CameraControl> ().removeenmyblood (int.Parse(damageAndAttacker.Split('-')[0]));
 					}
-					Debug.Log ("基地遭受" + wh.Split('-')[1].ToString() + "攻击" + wh.Split('-')[0].ToString());
+					Debug.Log ("基地遭受" + damageAndAttacker.Split('-')[1] + "攻击" + damageAndAttacker.Split('-')[0]);
 				}
-				StartCoroutine(removelasthitmelist(wh.Split('-')[1].ToString()));
+				StartCoroutine(removelasthitmelist(damageAndAttacker.Split('-')[1]));
 			}else{
-				if(Vector3.Distance(transform.gameObject.transform.position, GameObject.Find(wh.Split('-')[1].ToString()).gameObject.transform.position) < 10){
+				if(Vector3.Distance(transform.position, GameObject.Find(damageAndAttacker.Split('-')[1]).transform.position) < 10){
 					if (this.tag == "Player1") {
-						Camera.main.GetComponent<CameraControl> ().removemyblood (int.Parse(wh.Split('-')[0].ToString()));
+						Camera.main.GetComponent<CameraControl> ().removemyblood (int.Parse(damageAndAttacker.Split('-')[0]));
 					} else {
-						Camera.main.GetComponent<CameraControl> ().removeenmyblood (int.Parse(wh.Split('-')[0].ToString()));
+						Camera.main.GetComponent<CameraControl> ().removeenmyblood (int.Parse(damageAndAttacker.Split('-')[0]));
 					}
-					Debug.Log ("基地遭受" + wh.Split('-')[1].ToString() + "攻击" + wh.Split('-')[0].ToString());
+					Debug.Log ("基地遭受" + damageAndAttacker.Split('-')[1] + "攻击" + damageAndAttacker.Split('-')[0]);
 				}
-				StartCoroutine(removelasthitmelist(wh.Split('-')[1].ToString()));
+				StartCoroutine(removelasthitmelist(damageAndAttacker.Split('-')[1]));
 			}
 		}
 	}

@@ -124,7 +124,7 @@ public class NearKillMonsterScript : MonoBehaviour {
         }
     }
 
-    private void destoryobject() {
+    private void destroyObject() {
         Destroy(gameObject);
     }
     /// <summary>
@@ -146,7 +146,7 @@ public class NearKillMonsterScript : MonoBehaviour {
                     Camera.main.GetComponent<CameraControl>().KILLadd.text = (int.Parse(Camera.main.GetComponent<CameraControl>().KILLadd.text) + 1).ToString();
                 }
                 transform.tag = "DeadMonster";
-                Invoke("destoryobject", 3f);
+                Invoke("destroyObject", 3f);
                 Blood.SetActive(false);
                 mystate = 0;
             } else {
@@ -216,8 +216,8 @@ public class NearKillMonsterScript : MonoBehaviour {
                 //找到随便一个
                 string fxname = FxText[randomefx].ToString();
 
-                GameObject FxPrefabas = Resources.Load("FX/" + fxname) as GameObject;
-                GameObject FxInst = Instantiate(Resources.Load("FX/" + fxname), new Vector3(EnemyGameObject.transform.position.x, EnemyGameObject.transform.position.y + 5, EnemyGameObject.transform.position.z), FxPrefabas.transform.rotation) as GameObject;
+                GameObject FxPrefab = Resources.Load("FX/" + fxname) as GameObject;
+                GameObject FxInst = Instantiate(Resources.Load("FX/" + fxname), new Vector3(EnemyGameObject.transform.position.x, EnemyGameObject.transform.position.y + 5, EnemyGameObject.transform.position.z), FxPrefab.transform.rotation) as GameObject;
                 FxInst.name = gameObject.name + "FxTextName";
 
 
@@ -227,31 +227,31 @@ public class NearKillMonsterScript : MonoBehaviour {
     /// <summary>
     /// 怪物受到伤害，参数为“攻击力-自己怪物的名称”
     /// </summary>
-    /// <param name="wh">attackvalue-monstername</param>
-    void BeHit(string wh) {
+    /// <param name="damageAndAttacker">attackvalue-monstername</param>
+    void BeHit(string damageAndAttacker) {
         if (gameObject.name == "Point_Red" || gameObject.name == "Point_Blue") {
         } else {
             isattack = false;
             //此处的意思，如果自己的敌方是敌方的基地，那么攻击自己的人，就变成那个人了
             if (EnemyGameObject == EnemyHome) {
                 //随便找一个攻击自己的敌人，可以把我的攻击目标
-                EnemyGameObject = GameObject.Find(wh.Split('-')[1].ToString()).gameObject;
+                EnemyGameObject = GameObject.Find(damageAndAttacker.Split('-')[1]).gameObject;
             }
 
             //如果记录名单中发现了这个怪物名字，则攻击无效
-            if (lasthitmeObj.Contains(wh.Split('-')[1].ToString())) {
-                Debug.Log(wh.Split('-')[1].ToString() + "还在列表里，攻击无效");
+            if (lasthitmeObj.Contains(damageAndAttacker.Split('-')[1])) {
+                Debug.Log(damageAndAttacker.Split('-')[1] + "还在列表里，攻击无效");
             } else {
-                Debug.Log(wh.Split('-')[1].ToString() + "不在列表里，有效攻击");
-                lasthitmeObj.Add(wh.Split('-')[1].ToString());
+                Debug.Log(damageAndAttacker.Split('-')[1] + "不在列表里，有效攻击");
+                lasthitmeObj.Add(damageAndAttacker.Split('-')[1]);
 
                 //注入调试时用的
-                Debug.Log(name + "被" + GameObject.Find(wh.Split('-')[1].ToString()) + "攻击" + wh.Split('-')[0].ToString());
-                Blood.GetComponent<Slider>().value -= float.Parse(wh.Split('-')[0].ToString());//减少血量
+                Debug.Log(name + "被" + GameObject.Find(damageAndAttacker.Split('-')[1]) + "攻击" + damageAndAttacker.Split('-')[0]);
+                Blood.GetComponent<Slider>().value -= float.Parse(damageAndAttacker.Split('-')[0]);//减少血量
                 BloodValue = Blood.GetComponent<Slider>().value;//同步减少血量
                 ShowNearFx();//显示战斗特效
 
-                StartCoroutine(removelasthitmelist(wh.Split('-')[1].ToString()));
+                StartCoroutine(removelasthitmelist(damageAndAttacker.Split('-')[1]));
 
             }
 
