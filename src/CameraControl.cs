@@ -19,8 +19,8 @@ public class CameraControl : MonoBehaviour
     public static int MyposIs1or2 = 1;
     public string winorloseurl = "http://game-server.example/studentpic/winorlose.php";
     public string enmyserchurl="http://game-server.example/studentpic/enmyserchurl.php";
-    ArrayList AR;
-    string NPCAR;
+    ArrayList myCards;
+    string npcCards;
     int pagenum;
     int SurplusNum;
     public GameObject TurnButtonUIUp;
@@ -50,7 +50,7 @@ public class CameraControl : MonoBehaviour
     /// <summary>
     /// 是否开启相机跟随
     /// </summary>
-    private bool CanCameraove = true;          //能否开启摄像机跟随
+    private bool CanCameraMove = true;          //能否开启摄像机跟随
     private Vector2 oldPosition1;
     private Vector2 oldPosition2;
     #endregion
@@ -102,24 +102,24 @@ public class CameraControl : MonoBehaviour
             Myhome = GameObject.Find("R_Monster_Beagin");
             EnemyHome = GameObject.Find("B_Monster_Beagin");
         }
-        transform.position = new Vector3(transform.position.x,transform.position.y,Myhome.gameObject.transform.position.z);
+        transform.position = new Vector3(transform.position.x,transform.position.y,Myhome.transform.position.z);
 
         pagenum = 0;
-        NPCAR = ReadyCardAndAllCard.enmyLoginBackMonsterValue;
-        AR = ReadyCardAndAllCard.AllCardPaixu;
+        npcCards = ReadyCardAndAllCard.enmyLoginBackMonsterValue;
+        myCards = ReadyCardAndAllCard.AllCardPaixu;
 
-        Debug.Log(NPCAR);
-        Debug.Log(AR.Count);
+        Debug.Log(npcCards);
+        Debug.Log(myCards.Count);
 
-        for (int j = 0; j < NPCAR.Split('-').Length-1; j++) {
-            Debug.Log(NPCAR.Split('-')[j]);
-            emaxblood += int.Parse(NPCAR.Split('-')[j].Split(',')[3] + "");
-            ecblood += int.Parse(NPCAR.Split('-')[j].Split(',')[3] + "");
+        for (int j = 0; j < npcCards.Split('-').Length-1; j++) {
+            Debug.Log(npcCards.Split('-')[j]);
+            emaxblood += int.Parse(npcCards.Split('-')[j].Split(',')[3]);
+            ecblood += int.Parse(npcCards.Split('-')[j].Split(',')[3]);
         }
-        for (int i = 0; i < AR.Count; i++) {
-            Debug.Log(AR[i]+"");
-            mmaxblood += int.Parse(AR[i].ToString().Split(',')[3]);
-            mcblood += int.Parse(AR[i].ToString().Split(',')[3]);
+        for (int i = 0; i < myCards.Count; i++) {
+            Debug.Log(myCards[i]);
+            mmaxblood += int.Parse(myCards[i].ToString().Split(',')[3]);
+            mcblood += int.Parse(myCards[i].ToString().Split(',')[3]);
         }
 
         MyHealthBar.GetComponent<UIUnitFrame_Bar>().SetMaxValue(mmaxblood);
@@ -151,7 +151,7 @@ public class CameraControl : MonoBehaviour
         
         MyHealthBar.GetComponent<UIUnitFrame_Bar>().SetValue(MyHealthBar.GetComponent<UIUnitFrame_Bar>().value - value);
         if (MyHealthBar.GetComponent<UIUnitFrame_Bar>().value == 0) {
-            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").gameObject.transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").gameObject.transform.rotation) as GameObject;
+            UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Blue" : "Point_Red").transform.rotation);
             if (gamestate==1)
             {
                 gamestate = 0;
@@ -167,7 +167,7 @@ public class CameraControl : MonoBehaviour
         enmyHealthBar.GetComponent<UIUnitFrame_Bar>().SetValue(enmyHealthBar.GetComponent<UIUnitFrame_Bar>().value - value);
         if (enmyHealthBar.GetComponent<UIUnitFrame_Bar>().value == 0)
         {
-            GameObject home = UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").gameObject.transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").gameObject.transform.rotation) as GameObject;
+            UnityEngine.Object.Instantiate(Resources.Load("FX/HomeBoom"), GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").transform.position, GameObject.Find(MyposIs1or2 == 1 ? "Point_Red" : "Point_Blue").transform.rotation);
             if (gamestate==1)
             {
 
@@ -207,27 +207,27 @@ public class CameraControl : MonoBehaviour
 
     private string m_info = string.Empty;
 
-    int enmnyPoweradd=30;
+    int enmyPoweradd=30;
     void addenmypower() {
-        enmnyPoweradd++;
+        enmyPoweradd++;
         if (enmyxuanzhong == 99999)
         {
-            enmyxuanzhong = UnityEngine.Random.Range(0, NPCAR.Split('-').Length);
-            Debug.Log("敌人的随机怪物是空的，所以指定一个怪物的位置" + enmyxuanzhong + "总长度" + NPCAR.Split('-').Length +
-                      "怪物资料" + NPCAR.Split('-')[enmyxuanzhong]);
+            enmyxuanzhong = UnityEngine.Random.Range(0, npcCards.Split('-').Length);
+            Debug.Log("敌人的随机怪物是空的，所以指定一个怪物的位置" + enmyxuanzhong + "总长度" + npcCards.Split('-').Length +
+                      "怪物资料" + npcCards.Split('-')[enmyxuanzhong]);
         }
         else { // 随机怪物是有的
-            if (NPCAR.Split('-')[enmyxuanzhong].ToString().Length > 0)
+            if (npcCards.Split('-')[enmyxuanzhong].Length > 0)
             {
-                if (enmnyPoweradd > int.Parse(NPCAR.Split('-')[enmyxuanzhong].ToString().Split(',')[1].ToString()))
+                if (enmyPoweradd > int.Parse(npcCards.Split('-')[enmyxuanzhong].Split(',')[1]))
                 {
-                    enmyxuanzhongName = NPCAR.Split('-')[enmyxuanzhong].ToString().Split(',')[0].ToString();//随机怪物的名字
-                    Debug.Log("随机怪物是" + enmyxuanzhongName + "消耗点数" + int.Parse(NPCAR.Split('-')[enmyxuanzhong].ToString().Split(',')[1].ToString()));
+                    enmyxuanzhongName = npcCards.Split('-')[enmyxuanzhong].Split(',')[0];//随机怪物的名字
+                    Debug.Log("随机怪物是" + enmyxuanzhongName + "消耗点数" + int.Parse(npcCards.Split('-')[enmyxuanzhong].Split(',')[1]));
                     npc(enmyxuanzhongName, enmyxuanzhong);
                 }
                 else
                 {
-                    Debug.Log("等待随机怪物点数够发出的" + enmyxuanzhongName + int.Parse(NPCAR.Split('-')[enmyxuanzhong].ToString().Split(',')[1].ToString()));
+                    Debug.Log("等待随机怪物点数够发出的" + enmyxuanzhongName + int.Parse(npcCards.Split('-')[enmyxuanzhong].Split(',')[1]));
                 }
             }
             else
@@ -265,46 +265,40 @@ public class CameraControl : MonoBehaviour
     }
     int enmyxuanzhong=99999;
     string enmyxuanzhongName;
-    void npc(string npcobject,int qqq)
+    void npc(string monsterName,int index)
     {
-        enmnyPoweradd = enmnyPoweradd - int.Parse(NPCAR.Split('-')[qqq].ToString().Split(',')[1].ToString());
-        string ddbefenyogn;
-        string ddheshengyong;
-        GameObject HOme;
-        GameObject EBB;
-        string chuc;
-        string chuf;
+        enmyPoweradd = enmyPoweradd - int.Parse(npcCards.Split('-')[index].Split(',')[1]);
+        string enemyTag;
+        string monsterTag;
+        string homePoint;
+        string enemyHomePoint;
         if (MyposIs1or2 == 1)
         {
-            ddbefenyogn = "Player1";
-            ddheshengyong = "Player2";
-            HOme = Myhome;
-            EBB = EnemyHome;
-            chuc = "Point_Red";
-            chuf = "Point_Blue";
+            enemyTag = "Player1";
+            monsterTag = "Player2";
+            homePoint = "Point_Red";
+            enemyHomePoint = "Point_Blue";
         }
         else {
-            HOme= Myhome;
-            EBB = EnemyHome;
-            ddbefenyogn = "Player2";
-            ddheshengyong = "Player1";
-            chuc = "Point_Blue";
-            chuf = "Point_Red";
+            enemyTag = "Player2";
+            monsterTag = "Player1";
+            homePoint = "Point_Blue";
+            enemyHomePoint = "Point_Red";
         }
         for (int i = 1; i < 2; i++)
         {
-            GameObject button = Resources.Load(("Monster/") + npcobject) as GameObject;
-            GameObject monster = UnityEngine.Object.Instantiate(Resources.Load(("Monster/") + npcobject), EBB.transform.position, button.transform.rotation) as GameObject;
-            monster.transform.LookAt(HOme.transform);
+            GameObject prefab = Resources.Load("Monster/" + monsterName) as GameObject;
+            GameObject monster = UnityEngine.Object.Instantiate(Resources.Load("Monster/" + monsterName), EnemyHome.transform.position, prefab.transform.rotation) as GameObject;
+            monster.transform.LookAt(Myhome.transform);
             monster.name += Time.deltaTime;
-            monster.SendMessage("GetMonsterBloodAndLifeAndSoOn", NPCAR.Split('-')[qqq].ToString().Split(',')[2].ToString() + "," + NPCAR.Split('-')[qqq].ToString().Split(',')[3].ToString());
-            monster.SendMessage("ReciveValueAfterInst", ddheshengyong + "-" + chuc + "-" + ddbefenyogn + "-" + chuf);
+            monster.SendMessage("GetMonsterBloodAndLifeAndSoOn", npcCards.Split('-')[index].Split(',')[2] + "," + npcCards.Split('-')[index].Split(',')[3]);
+            monster.SendMessage("ReciveValueAfterInst", monsterTag + "-" + homePoint + "-" + enemyTag + "-" + enemyHomePoint);
             
             enmyxuanzhong = 99999;
         }
     }
     public void pressNextUIPage() {
-        if (pagenum * 8 < AR.Count)
+        if (pagenum * 8 < myCards.Count)
         {
             pagenum++;
         }
@@ -327,73 +321,73 @@ public class CameraControl : MonoBehaviour
             GameObject button = buttonGroup.transform.GetChild(j).gameObject;
             Destroy(button);
         }
-        if (pagenum * 8 > AR.Count)
+        if (pagenum * 8 > myCards.Count)
         {
-            SurplusNum = AR.Count;
+            SurplusNum = myCards.Count;
         }
         else {
             SurplusNum = pagenum * 8;
         }
         for (int i = pagenum * 8 - 8; i < SurplusNum; i++)
         {
-            GameObject button = Resources.Load(("Button/") + AR[i].ToString().Split(',')[0]) as GameObject;
-            GameObject card = UnityEngine.Object.Instantiate(Resources.Load(("Button/") + AR[i].ToString().Split(',')[0])) as GameObject;
+            GameObject button = Resources.Load("Button/" + myCards[i].ToString().Split(',')[0]) as GameObject;
+            GameObject card = UnityEngine.Object.Instantiate(Resources.Load("Button/" + myCards[i].ToString().Split(',')[0])) as GameObject;
             card.transform.parent = buttonGroup.transform;
             card.transform.localPosition = button.transform.position;
             card.transform.localPosition = new Vector3( no * 130 - 456, -248, 0);
             card.transform.localRotation = button.transform.rotation;
             card.transform.localScale = button.transform.localScale;
-            card.transform.Find("Cost").GetComponentInChildren<Text>().text = AR[i].ToString().Split(',')[1].ToString();
-            card.transform.Find("Power").GetComponentInChildren<Text>().text = AR[i].ToString().Split(',')[2].ToString();
-            card.transform.Find("Life").GetComponentInChildren<Text>().text = AR[i].ToString().Split(',')[3].ToString();
-            card.name = AR[i].ToString().Split(',')[0];
-            Debug.Log(AR[i].ToString().Split(',')[1]);
-            Debug.Log("@@@@@í" + AR.Count);
+            card.transform.Find("Cost").GetComponentInChildren<Text>().text = myCards[i].ToString().Split(',')[1];
+            card.transform.Find("Power").GetComponentInChildren<Text>().text = myCards[i].ToString().Split(',')[2];
+            card.transform.Find("Life").GetComponentInChildren<Text>().text = myCards[i].ToString().Split(',')[3];
+            card.name = myCards[i].ToString().Split(',')[0];
+            Debug.Log(myCards[i].ToString().Split(',')[1]);
+            Debug.Log("@@@@@í" + myCards.Count);
             no++;
         }
     }
 
-    public void CardUIClick(String UIButtonNAme)
+    public void CardUIClick(String UIButtonName)
     {
-        GameObject HOme;
-        GameObject EBB;
-        string chuc;
-        string chuf;
-        string chui;
-        string shun;
+        GameObject myBase;
+        GameObject enemyBase;
+        string homePoint;
+        string enemyHomePoint;
+        string enemyTag;
+        string monsterTag;
         if (MyposIs1or2 == 1){
-            HOme = GameObject.Find("B_Monster_Beagin");
-            EBB = GameObject.Find("R_Monster_Beagin");
-            shun = "Player1";
-            chui = "Player2";
-            chuc = "Point_Blue";
-            chuf = "Point_Red";
+            myBase = GameObject.Find("B_Monster_Beagin");
+            enemyBase = GameObject.Find("R_Monster_Beagin");
+            monsterTag = "Player1";
+            enemyTag = "Player2";
+            homePoint = "Point_Blue";
+            enemyHomePoint = "Point_Red";
             playertagIS = "Player1";
         }
         else {
-            HOme = GameObject.Find("R_Monster_Beagin");
-            EBB= GameObject.Find("B_Monster_Beagin");
-            shun = "Player2";
-            chui = "Player1";
-            chuc = "Point_Red";
-            chuf = "Point_Blue";
+            myBase = GameObject.Find("R_Monster_Beagin");
+            enemyBase= GameObject.Find("B_Monster_Beagin");
+            monsterTag = "Player2";
+            enemyTag = "Player1";
+            homePoint = "Point_Red";
+            enemyHomePoint = "Point_Blue";
             playertagIS = "Player2";
         }
         
-        GameObject button = Resources.Load("Monster/"+UIButtonNAme) as GameObject;
-        GameObject monster = UnityEngine.Object.Instantiate(Resources.Load(("Monster/" + UIButtonNAme)), HOme.transform.position, button.transform.rotation) as GameObject;
+        GameObject prefab = Resources.Load("Monster/"+UIButtonName) as GameObject;
+        GameObject monster = UnityEngine.Object.Instantiate(Resources.Load("Monster/" + UIButtonName), myBase.transform.position, prefab.transform.rotation) as GameObject;
         monster.name += Time.deltaTime;
-        monster.transform.LookAt(EBB.transform);
+        monster.transform.LookAt(enemyBase.transform);
         Debug.Log("@@@@@í" + ReadyCardAndAllCard.AllCardPaixu.Count);
         for (int j = 0; j < ReadyCardAndAllCard.AllCardPaixu.Count; j++)
         {
             Debug.Log("#####" + ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[0]);
-            if (UIButtonNAme == ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[0].ToString())
+            if (UIButtonName == ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[0])
             {
-                GameObject.Find("powervalue").GetComponent<Text>().text = (int.Parse(GameObject.Find("powervalue").GetComponent<Text>().text) - int.Parse(ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[1].ToString())).ToString();
+                GameObject.Find("powervalue").GetComponent<Text>().text = (int.Parse(GameObject.Find("powervalue").GetComponent<Text>().text) - int.Parse(ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[1])).ToString();
 
-                monster.SendMessage("GetMonsterBloodAndLifeAndSoOn", ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[2].ToString() + "," + ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[3].ToString());
-                monster.SendMessage("ReciveValueAfterInst", shun + "-" + chuc + "-" + chui + "-" + chuf);
+                monster.SendMessage("GetMonsterBloodAndLifeAndSoOn", ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[2] + "," + ReadyCardAndAllCard.AllCardPaixu[j].ToString().Split(',')[3]);
+                monster.SendMessage("ReciveValueAfterInst", monsterTag + "-" + homePoint + "-" + enemyTag + "-" + enemyHomePoint);
             }
         }
         
@@ -422,7 +416,7 @@ public class CameraControl : MonoBehaviour
         else {
             TurnButtonUIUp.GetComponent<Button>().interactable = false;
         }
-        if (pagenum * 8 < AR.Count)
+        if (pagenum * 8 < myCards.Count)
         {
             TurnButtonUIDown.GetComponent<Button>().interactable = true;
         }
@@ -464,7 +458,7 @@ public class CameraControl : MonoBehaviour
         }
 
 
-        if (CanCameraove)
+        if (CanCameraMove)
         {
             #region 调整视野大小
             //滑鼠向前滾动，視野變小
