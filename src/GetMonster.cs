@@ -34,8 +34,8 @@ public class GetMonster : MonoBehaviour
 	public void backbymonster(){
 		buttonSound.Play();
 		bymonsterwindow.SetActive(true);
-		MonsterPicImage.gameObject.SetActive(false);
-		MonsterPicImage.gameObject.transform.DOMoveX(0,1);
+		MonsterPicImage.SetActive(false);
+		MonsterPicImage.transform.DOMoveX(0,1);
 		foreach (GameObject temp in GameObject.FindGameObjectsWithTag("Monster"))
 		{
 			Destroy(temp);
@@ -126,22 +126,22 @@ public class GetMonster : MonoBehaviour
 			m_info = www.text;
 			Debug.Log(m_info);
 			MonsterPicImage.SetActive(true);
-			MonsterPicImage.gameObject.transform.DOMoveX(-60,1);
-			MonsterPicImage.gameObject.GetComponent<Image>().sprite = Resources.Load ("MyTexture/" + m_info.Split(',')[0], typeof(Sprite)) as Sprite;
+			MonsterPicImage.transform.DOMoveX(-60,1);
+			MonsterPicImage.GetComponent<Image>().sprite = Resources.Load ("MyTexture/" + m_info.Split(',')[0], typeof(Sprite)) as Sprite;
 			if(m_info.Split(',')[4] != "999" && m_info.Split(',')[4] != "5"){
-				GameObject monster2 = Instantiate(Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject) as GameObject;
+				GameObject monster = Instantiate(Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject);
 				MonsterPicImage.transform.Find("Cost").GetComponent<Text>().text = m_info.Split(',')[1];
 				MonsterPicImage.transform.Find("Power").GetComponent<Text>().text = m_info.Split(',')[2];
 				MonsterPicImage.transform.Find("Life").GetComponent<Text>().text = m_info.Split(',')[3];
-				GameObject nomal_monster_obj_temp = Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject;
-				monster2.transform.tag = "Monster";
-				monster2.transform.transform.parent = MonsterInstPos.transform;
-				monster2.AddComponent<HeroSceneTurnRoation>();//添加旋转组件
-				monster2.transform.localPosition = new Vector3 (0f, 0f, 0f);
-				monster2.transform.localRotation = nomal_monster_obj_temp.transform.rotation;
-				monster2.transform.localRotation = Quaternion.Euler (15f, 0f, 0f);
-				monster2.transform.localScale = new Vector3 (1f, 1f, 1f);
-				monster2.transform.transform.parent = null;
+				GameObject monsterPrefab = Resources.Load ("Monster/"+ m_info.Split(',')[0]) as GameObject;
+				monster.transform.tag = "Monster";
+				monster.transform.parent = MonsterInstPos.transform;
+				monster.AddComponent<HeroSceneTurnRoation>();//添加旋转组件
+				monster.transform.localPosition = new Vector3 (0f, 0f, 0f);
+				monster.transform.localRotation = monsterPrefab.transform.rotation;
+				monster.transform.localRotation = Quaternion.Euler (15f, 0f, 0f);
+				monster.transform.localScale = new Vector3 (1f, 1f, 1f);
+				monster.transform.parent = null;
 				if(m_info.Split(',')[4] == "1"){
 					MonsterPicImage.transform.Find("NewHeroText").gameObject.SetActive(true);
 					MonsterPicImage.transform.Find("NewHeroText").gameObject.GetComponent<Text>().text = "恭喜获得新英雄，战斗能力值\n攻击力："+m_info.Split(',')[2]+"／"+m_info.Split(',')[5]+"\n血量值："+m_info.Split(',')[3]+"/"+m_info.Split(',')[6]+"\n出战点数："+m_info.Split(',')[1]+"／次";

@@ -147,12 +147,12 @@ public class MyHeroScript : MonoBehaviour {
         TurnMonsterUIButton();
     }
 
-    public void CardUIClick(string UIButtonNAme) {
+    public void CardUIClick(string UIButtonName) {
         GameObject.Find("MonsterSXWindow").transform.Find("NullGameObject").gameObject.SetActive(true);
-        GameObject.Find("MonsterName").GetComponent<Text>().text = UIButtonNAme.Replace("bai", string.Empty).Replace("lan", string.Empty).Replace("lv", string.Empty).Replace("zi", string.Empty);
-        GameObject.Find("MonsterSXWindow").transform.Find("NullGameObject/qiandao/name").gameObject.GetComponent<Text>().text = UIButtonNAme;
+        GameObject.Find("MonsterName").GetComponent<Text>().text = UIButtonName.Replace("bai", string.Empty).Replace("lan", string.Empty).Replace("lv", string.Empty).Replace("zi", string.Empty);
+        GameObject.Find("MonsterSXWindow").transform.Find("NullGameObject/qiandao/name").gameObject.GetComponent<Text>().text = UIButtonName;
 
-        ReadyCardAndAllCard.ChangeMonsterValueName = UIButtonNAme;//记录要改变的怪物名称
+        ReadyCardAndAllCard.ChangeMonsterValueName = UIButtonName;//记录要改变的怪物名称
 
         //删除模型
         for (int i = 0; i < GameObject.Find("MyheroScenePoint").transform.childCount; i++) {
@@ -160,8 +160,8 @@ public class MyHeroScript : MonoBehaviour {
             Destroy(childObj);
         };
         //实例化模型
-        GameObject MonsterPrefabas = Resources.Load("Monster/" + UIButtonNAme) as GameObject;
-        GameObject MonsterInst = Instantiate(Resources.Load("Monster/" + UIButtonNAme), new Vector3(-2f, MonsterInstPosition.transform.position.y, MonsterInstPosition.transform.position.z), MonsterPrefabas.transform.rotation) as GameObject;
+        GameObject MonsterPrefab = Resources.Load("Monster/" + UIButtonName) as GameObject;
+        GameObject MonsterInst = Instantiate(Resources.Load("Monster/" + UIButtonName), new Vector3(-2f, MonsterInstPosition.transform.position.y, MonsterInstPosition.transform.position.z), MonsterPrefab.transform.rotation) as GameObject;
         MonsterInst.transform.parent = GameObject.Find("MyheroScenePoint").transform;
 
         MonsterInst.AddComponent<HeroSceneTurnRoation>();
@@ -169,7 +169,7 @@ public class MyHeroScript : MonoBehaviour {
 
         //查询属性
         for (int i = 0; i < AllMonsterValue.Split('-').Length; i++) {
-            if (AllMonsterValue.Split('-')[i].Split(',')[0] == UIButtonNAme) {
+            if (AllMonsterValue.Split('-')[i].Split(',')[0] == UIButtonName) {
                 GameObject.Find("NowPowerText").GetComponent<Text>().text = AllMonsterValue.Split('-')[i].Split(',')[2];
                 GameObject.Find("NowHelthText").GetComponent<Text>().text = AllMonsterValue.Split('-')[i].Split(',')[3];
 
@@ -200,18 +200,18 @@ public class MyHeroScript : MonoBehaviour {
 
 
         for (int i = pagenum * 8 - 8; i < SurplusNum; i++) {
-            GameObject MonsterTemppPrefabas = Resources.Load("MyheroButton/" + AllCardNew.Split('-')[i].Split(',')[0]) as GameObject;
-            GameObject MonsterTempp = Instantiate(Resources.Load("MyheroButton/" + AllCardNew.Split('-')[i].Split(',')[0])) as GameObject;
-            MonsterTempp.transform.parent = GameObject.Find("MonsterUIButton").transform;
+            GameObject MonsterButtonPrefab = Resources.Load("MyheroButton/" + AllCardNew.Split('-')[i].Split(',')[0]) as GameObject;
+            GameObject MonsterButton = Instantiate(Resources.Load("MyheroButton/" + AllCardNew.Split('-')[i].Split(',')[0])) as GameObject;
+            MonsterButton.transform.parent = GameObject.Find("MonsterUIButton").transform;
 
-            MonsterTempp.transform.localPosition = MonsterTemppPrefabas.transform.position;
-            MonsterTempp.transform.localPosition = new Vector3(j * 130 - 456, -248, 0);
-            MonsterTempp.transform.localRotation = MonsterTemppPrefabas.transform.rotation;
-            MonsterTempp.transform.localScale = MonsterTemppPrefabas.transform.localScale;//调整比例大小
+            MonsterButton.transform.localPosition = MonsterButtonPrefab.transform.position;
+            MonsterButton.transform.localPosition = new Vector3(j * 130 - 456, -248, 0);
+            MonsterButton.transform.localRotation = MonsterButtonPrefab.transform.rotation;
+            MonsterButton.transform.localScale = MonsterButtonPrefab.transform.localScale;//调整比例大小
 
-            MonsterTempp.transform.Find("Cost").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[1];
-            MonsterTempp.transform.Find("Power").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[2];
-            MonsterTempp.transform.Find("Life").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[3];
+            MonsterButton.transform.Find("Cost").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[1];
+            MonsterButton.transform.Find("Power").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[2];
+            MonsterButton.transform.Find("Life").GetComponentInChildren<Text>().text = AllCardNew.Split('-')[i].Split(',')[3];
             j++;
 
         };
@@ -311,10 +311,10 @@ public class MyHeroScript : MonoBehaviour {
         //请求完后，应该要刷新一次我的怪物，重新拍序，刷新点数
         GameObject.Find("ReadyPaixuAndAllCard").SendMessage("GetMyNewMonsterMessage");
         GameObject.Find("ReadyPaixuAndAllCard").SendMessage("GetPlayerMessage");
-        StartCoroutine(hiddensuncessText());
+        StartCoroutine(hiddenSuccessText());
     }
 
-    IEnumerator hiddensuncessText() {
+    IEnumerator hiddenSuccessText() {
         yield return new WaitForSeconds(2f);
         GameObject.Find("hitokbutton").gameObject.transform.Find("jiadianok").gameObject.SetActive(false);
     }
