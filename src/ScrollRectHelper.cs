@@ -16,7 +16,7 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 	private string paixumessage  = string.Empty; 
 	private string fileName ;
 	private ScrollRect srect ;
-	private float smooting = 10f; //平滑速度
+	private float smoothing = 10f; //平滑速度
 	private int pageCount = 12;//分页数量
 	private float pageIndex ;//页面指数
 	private bool isDrag = false;//是否拖拽
@@ -91,8 +91,8 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 		// Paused while dragging so the easing doesn't fight the finger. Lerp by deltaTime*10 each
 		// frame eases toward targetPos.
 		if (!isDrag){
-			//smooting越大越快
-			srect.horizontalNormalizedPosition = Mathf.Lerp (srect.horizontalNormalizedPosition, targetPos, Time.deltaTime * smooting);
+			//smoothing越大越快
+			srect.horizontalNormalizedPosition = Mathf.Lerp (srect.horizontalNormalizedPosition, targetPos, Time.deltaTime * smoothing);
 		}
 	}
 
@@ -237,18 +237,18 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 
 							// Filled slots come first, in saved order, each slot named after its
 							// card.
-							GameObject gameScene = Instantiate (sKill) as GameObject;
-							gameScene.tag = "ReadyPaixu";
-							gameScene.name = string.Empty+ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[0].ToString();
-							gameScene.transform.parent = sKillParent.gameObject.transform; 
-							gameScene.transform.localScale = new Vector3 (1, 1, 1);
+							GameObject slot = Instantiate (sKill);
+							slot.tag = "ReadyPaixu";
+							slot.name = ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[0];
+							slot.transform.parent = sKillParent.transform; 
+							slot.transform.localScale = new Vector3 (1, 1, 1);
 							GameObject ceil1 = Instantiate (item) as GameObject;
-							gameScene.SetActive (true);
+							slot.SetActive (true);
 							ceil1.name = string.Empty + ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[0].ToString();
 							ceil1.SetActive (true);
 							ceil1.transform.localScale = new Vector3 (1, 1, 1);
 							ceil1.transform.Find ("ItemIcon").GetComponent<Image> ().sprite = Resources.Load ("MyTexture/" + ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[0].ToString(), typeof(Sprite)) as Sprite;
-							ceil1.transform.parent = gameScene.gameObject.transform;
+							ceil1.transform.parent = slot.transform;
 							ceil1.transform.Find ("Cost").GetComponentInChildren<Text> ().text = ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[1].ToString();
 							ceil1.transform.Find ("Power").GetComponentInChildren<Text> ().text = ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[2].ToString();
 							ceil1.transform.Find ("Life").GetComponentInChildren<Text> ().text = ReadyCardAndAllCard.AllCardPaixu [i].ToString().Split (',')[3].ToString();
@@ -257,10 +257,10 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 				// example, 10 cards with 3 saved gives 7 empty.
 				for(int i=0;i<(AllCardNew.Split ('-').Length-1)-ReadyCardAndAllCard.AllCardPaixu.Count;i++)
 				{
-							GameObject gameScene = Instantiate (sKill) as GameObject;
-							gameScene.SetActive (true);
-							gameScene.transform.parent = sKillParent.gameObject.transform; 
-							gameScene.transform.localScale = new Vector3 (1, 1, 1);
+							GameObject slot = Instantiate (sKill);
+							slot.SetActive (true);
+							slot.transform.parent = sKillParent.transform; 
+							slot.transform.localScale = new Vector3 (1, 1, 1);
 				}
 				// Cards not already slotted go into the list beside item. The match is on the
 				// whole name,cost,power,life string.
@@ -281,10 +281,10 @@ public class ScrollRectHelper: MonoBehaviour, IBeginDragHandler,IEndDragHandler{
 		}else{
 			for (int i = 0; i < AllCardNew.Split ('-').Length - 1; i++) {
 				print (AllCardNew.Split ('-') [i]);
-				GameObject gameScene = Instantiate (sKill) as GameObject;
-				gameScene.SetActive (true);
-				gameScene.transform.parent = sKillParent.gameObject.transform; 
-				gameScene.transform.localScale = new Vector3 (1, 1, 1);
+				GameObject slot = Instantiate (sKill);
+				slot.SetActive (true);
+				slot.transform.parent = sKillParent.transform; 
+				slot.transform.localScale = new Vector3 (1, 1, 1);
 			}
 			for (int i = 0; i < AllCardNew.Split ('-').Length-1; i++) {
 				GameObject ceil1 = Instantiate (item) as GameObject;
