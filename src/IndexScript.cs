@@ -83,7 +83,7 @@ public class IndexScript : MonoBehaviour
 				ReadyCardAndAllCard.userPic = www.text.Split (',') [11];
 				ReadyCardAndAllCard.userCount = int.Parse (www.text.Split (',') [12]);
 				Debug.Log("登录成功");
-				StartCoroutine (creatpaixufil (username + "," + password));  
+				StartCoroutine (saveAccountFile (username + "," + password));  
 
 			}
 		}
@@ -118,15 +118,15 @@ public class IndexScript : MonoBehaviour
 				ReadyCardAndAllCard.userPic = www.text.Split (',') [11];
 				ReadyCardAndAllCard.userCount = 0;
 				Debug.Log("注册成功");
-				StartCoroutine (creatpaixufil (username + "," + password));  
+				StartCoroutine (saveAccountFile (username + "," + password));  
 			}
 		}
 	}
-	IEnumerator creatpaixufil(string savemessage){
-		GameObject.Find("debug").gameObject.GetComponent<Text>().text = "执行存储";
+	IEnumerator saveAccountFile(string savemessage){
+		GameObject.Find("debug").GetComponent<Text>().text = "执行存储";
 		Debug.Log("执行存储");
 		string file = ScrollRectHelper.JsonPath + "zhanghao.txt";
-		GameObject.Find("debug").gameObject.GetComponent<Text>().text = file;
+		GameObject.Find("debug").GetComponent<Text>().text = file;
 		FileInfo t = new FileInfo (file);
 		StreamWriter sw;
 		if (!t.Exists) {
@@ -151,7 +151,7 @@ public class IndexScript : MonoBehaviour
 		yield return wwwText;
 		Debug.Log (wwwText.text.Split (',') [0]);
 		if(wwwText.text != string.Empty){
-			StartCoroutine (IPostData (wwwText.text.Split (',') [0].ToString ().Replace("\n",string.Empty), wwwText.text.Split (',') [1].ToString ().TrimEnd('\r', '\n')));
+			StartCoroutine (IPostData (wwwText.text.Split (',') [0].Replace("\n",string.Empty), wwwText.text.Split (',') [1].TrimEnd('\r', '\n')));
 		}
 	}
 }

@@ -382,12 +382,12 @@ public class MenuScript : MonoBehaviour
 				editorPassword.SetActive(false);
 				// 储存账户和密码
 				string savemessage = password;
-				StartCoroutine(creatpaixufil(savemessage));
+				StartCoroutine(saveAccountFile(savemessage));
 			}
 		}
 	}
 
-	IEnumerator creatpaixufil(string savemessage)
+	IEnumerator saveAccountFile(string savemessage)
 	{
 		Debug.Log("执行存储");
 		string path = "file://" + ScrollRectHelper.JsonPath + "zhanghao.txt";
@@ -400,18 +400,18 @@ public class MenuScript : MonoBehaviour
 		}
 
 		string file = ScrollRectHelper.JsonPath + "zhanghao.txt";
-		FileInfo fileindexpaixu = new FileInfo(file);
+		FileInfo fileInfo = new FileInfo(file);
 		StreamWriter sw;
 
-		if (!fileindexpaixu.Exists)
+		if (!fileInfo.Exists)
 		{
 			Debug.Log("没有创建");
-			sw = fileindexpaixu.CreateText(); //返回文件流
+			sw = fileInfo.CreateText(); //返回文件流
 		}
 		else
 		{
 			Debug.Log("有，覆盖");
-			sw = fileindexpaixu.CreateText(); //返回文件流
+			sw = fileInfo.CreateText(); //返回文件流
 		}
 
 		if (!System.OperatingSystem.IsWindows()) File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite); //只有本人可读写
@@ -690,8 +690,8 @@ public class MenuScript : MonoBehaviour
 		// 清空账号档
 		string file = ScrollRectHelper.JsonPath + "zhanghao.txt";
 		StreamWriter sw;
-		FileInfo fileindexpaixu = new FileInfo(file);
-		sw = fileindexpaixu.CreateText(); //返回文件流
+		FileInfo fileInfo = new FileInfo(file);
+		sw = fileInfo.CreateText(); //返回文件流
 
 		sw.Close();
 		sw.Dispose();
@@ -703,8 +703,8 @@ public class MenuScript : MonoBehaviour
 		buttonSound.Play();
 		string file = ScrollRectHelper.JsonPath + ReadyCardAndAllCard.userNoID + ".txt";
 		StreamWriter sw;
-		FileInfo fileindexpaixu = new FileInfo(file);
-		sw = fileindexpaixu.CreateText(); //返回文件流
+		FileInfo fileInfo = new FileInfo(file);
+		sw = fileInfo.CreateText(); //返回文件流
 
 		sw.Close();
 		sw.Dispose();
